@@ -20,7 +20,7 @@ namespace AppFrm.AuditLog.Web.Controllers
         [Authorize(AuditLogModulePolicies.View)]
         [HttpGet]
         [ProducesResponseType(StatusCodes.Status403Forbidden)]
-        public async Task<JsonResult> Get(string loadOptions, [FromServices] IDomainSpecificDbContextFactory<ICoreDbContext> dbContextFactory)
+        public async Task<JsonResult> Get(string? loadOptions, [FromServices] IDomainSpecificDbContextFactory<ICoreDbContext> dbContextFactory)
         {
            
                 // With no loadOptions, options stays null and is passed on to the loader as is.
