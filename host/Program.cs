@@ -15,7 +15,7 @@ var app = builder.Build();
 
 using (var scope = app.Services.CreateScope())
 {
-    using var dbContext = (DbContext)new CoreDbContextFactory(app.Configuration).CreateDbContext("Default");
+    using var dbContext = (DbContext)scope.ServiceProvider.GetRequiredService<IDomainSpecificDbContextFactory<ICoreDbContext>>().CreateDbContext("Default");
     dbContext.Database.EnsureCreated();
     var authorization = app.Services.GetRequiredService<IOptions<AuthorizationOptions>>().Value;
     foreach (var provider in scope.ServiceProvider.GetServices<IModuleAuthorizationPermissionProvider>())
