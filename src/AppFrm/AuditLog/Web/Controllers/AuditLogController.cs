@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
-using static AppFrm.AuditLog.Web.Controllers.AuditLogController;
 
 namespace AppFrm.AuditLog.Web.Controllers
 {

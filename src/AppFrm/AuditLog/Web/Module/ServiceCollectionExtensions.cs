@@ -1,4 +1,3 @@
-using AppFrm.AuditLog.Web.Module;
 using AppFrm.Core.Account;
 using Microsoft.Extensions.DependencyInjection;
 
