@@ -30,19 +30,19 @@ namespace AppFrm.AuditLog.Web.Controllers
                 {
                     // The left join keeps entries without a matching user; their AspNetUsers_Name
                     // is null.
-                    var true1 =
+                    var query =
                     from a in dbContext.AuditLogs
-                    join u in dbContext.Users on a.AspNetUsers_Id equals u.Id into lj
-                    from res in lj.DefaultIfEmpty()
+                    join u in dbContext.Users on a.AspNetUsers_Id equals u.Id into matchingUsers
+                    from user in matchingUsers.DefaultIfEmpty()
 
                     select new
                     {
-                        a.Id, a.InsertedDate, a.CorrelationID, a.CallerMethod, a.EventType, a.Data, AspNetUsers_Name = res.FullName, a.Message
+                        a.Id, a.InsertedDate, a.CorrelationID, a.CallerMethod, a.EventType, a.Data, AspNetUsers_Name = user.FullName, a.Message
                     };
                     
                 // Filtering, sorting and paging from the grid are applied to the query before it
                 // executes.
-                var result = await DataSourceLoader.LoadAsync(true1, options);
+                var result = await DataSourceLoader.LoadAsync(query, options);
                 // DefaultContractResolver keeps names as declared, e.g. AspNetUsers_Name rather
                 // than camel case.
                 return new JsonResult(result, new JsonSerializerSettings
